@@ -208,9 +208,7 @@ public class ShootScript : MonoBehaviour
 					holdReloadingSound.transform.parent = shootArea;
 				reloading = true;
 				yield return new WaitForSeconds(reloadTime);
-				// Adds the shared spare count rather than this weapon's field; both match only
-				// because Update copies magazineAmmo into GlobalVars every held frame.
-				currentAmmo += GlobalVars.magazineAmmo;
+				currentAmmo += magazineAmmo;
 				magazineAmmo = 0;
 				reloading = false;
 				Destroy(holdGUI);
