@@ -33,8 +33,7 @@ public static class Program
 		gun = gunObject.AddComponent<ShootScript>();
 		gun.isHolding = true;
 		gun.currentAmmo = gun.maxCurrentAmmo = 10;
-		gun.magazineAmmo = 15;
-		gun.maxMagazineAmmo = 30;
+		gun.magazineAmmo = gun.maxMagazineAmmo = 20;
 		gun.fireRate = 0.1f;
 		gun.reloadTime = 1;
 		gun.Speed = 1000;

@@ -19,12 +19,13 @@ public class JobTests
 	[Fact]
 	public void HeldGunFollowsTheCameraPublishesItsCountsAndGoesBackWhenPutDown()
 	{
+		gun.magazineAmmo = 15;
 		Program.Run("fire");
 		Program.Run("wait 2");
 		var camera = Camera.main.transform;
 		Assert.Equal((camera.position + camera.up * gun.holdHeight + camera.right * gun.holdSide + camera.forward * gun.holdForward).ToString(), gun.transform.position.ToString());
 		Assert.Equal(camera.forward.ToString(), gun.transform.forward.ToString());
-		Assert.Equal((9, 10, 15, 30), (GlobalVars.currentAmmo, GlobalVars.maxCurrentAmmo, GlobalVars.magazineAmmo, GlobalVars.maxMagazineAmmo));
+		Assert.Equal((9, 10, 15, 20), (GlobalVars.currentAmmo, GlobalVars.maxCurrentAmmo, GlobalVars.magazineAmmo, GlobalVars.maxMagazineAmmo));
 		Program.Run("down");
 		Assert.Equal("(0.00, 0.00, 0.00)", gun.transform.position.ToString());
 	}
@@ -65,7 +66,7 @@ public class JobTests
 		Program.Run("r");
 		Assert.Equal((7, true, 1, 1), (gun.currentAmmo, gun.reloading, Count("ReloadSound"), Count("ReloadGUI")));
 		Program.Run("wait 1");
-		Assert.Equal((10, 12, false, 0), (gun.currentAmmo, gun.magazineAmmo, gun.reloading, Count("ReloadGUI")));
+		Assert.Equal((10, 17, false, 0), (gun.currentAmmo, gun.magazineAmmo, gun.reloading, Count("ReloadGUI")));
 	}
 
 	[Fact]
@@ -92,7 +93,7 @@ public class JobTests
 	{
 		gun.magazineAmmo = 40;
 		Program.Run("wait");
-		Assert.Equal(30, gun.magazineAmmo);
+		Assert.Equal(20, gun.magazineAmmo);
 		gun.magazineAmmo = 15;
 		gun.currentAmmo = 14;
 		Program.Run("wait");
@@ -102,6 +103,8 @@ public class JobTests
 	[Fact]
 	public void PlayerPicksUpTheBoxIntoTheCurrentGunsSpare()
 	{
+		gun.magazineAmmo = 15;
+		Program.Run("wait");
 		Program.Run("walk");
 		Assert.InRange(Program.box.weaponAmmo, 1, 5);
 		Assert.Equal((15 + Program.box.weaponAmmo, 0, 1), (gun.magazineAmmo, Count("AmmoBox"), Count("PickUpEffect")));
@@ -110,10 +113,11 @@ public class JobTests
 	[Fact]
 	public void PickupIsRefusedAtFullSpareAndForAnythingButThePlayer()
 	{
-		Program.box.OnTriggerEnter(new GameObject("Rock").AddComponent<Collider>());
-		gun.magazineAmmo = 30;
-		Program.Run("wait");
 		Program.Run("walk");
-		Assert.Equal((30, 1, 0), (gun.magazineAmmo, Count("AmmoBox"), Count("PickUpEffect")));
+		Assert.Equal((20, 1, 0), (gun.magazineAmmo, Count("AmmoBox"), Count("PickUpEffect")));
+		gun.magazineAmmo = 15;
+		Program.Run("wait");
+		Program.box.OnTriggerEnter(new GameObject("Rock").AddComponent<Collider>());
+		Assert.Equal((1, 0), (Count("AmmoBox"), Count("PickUpEffect")));
 	}
 }
