@@ -24,10 +24,10 @@ public class AmmoScript : MonoBehaviour
 		// added rounds are not capped.
 		if (collider.transform.tag == "Player" && GlobalVars.magazineAmmo != GlobalVars.maxMagazineAmmo)
 		{
-			UnityEngine.Object.Instantiate(pickUpAmmo, transform.position, transform.rotation);
-			((ShootScript)((PlayerHealthScript)collider.GetComponent(typeof(PlayerHealthScript))).currentGun.GetComponent(typeof(ShootScript))).magazineAmmo = ((ShootScript)((PlayerHealthScript)collider.GetComponent(typeof(PlayerHealthScript))).currentGun.GetComponent(typeof(ShootScript))).magazineAmmo + weaponAmmo;
+			Instantiate(pickUpAmmo, transform.position, transform.rotation);
+			((ShootScript)((PlayerHealthScript)collider.GetComponent(typeof(PlayerHealthScript))).currentGun.GetComponent(typeof(ShootScript))).magazineAmmo += weaponAmmo;
 			// Destroying after adding keeps the box from being collected twice.
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 	}
 
