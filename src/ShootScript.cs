@@ -186,7 +186,7 @@ public class ShootScript : MonoBehaviour
 				if (holdReloadingSound)
 					holdReloadingSound.transform.parent = shootArea;
 				reloading = true;
-				// put reloadGUI aiming cursor to show ID am reloading
+				// Put reloadGUI at the aiming cursor to show the gun is reloading.
 				holdGUI = (GameObject)Instantiate(reloadGUI, positionGUI, transform.rotation);
 				yield return new WaitForSeconds(reloadTime);
 				magazineAmmo -= maxCurrentAmmo - currentAmmo;
